@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; both callbacks do nothing.
+/// </summary>
+public class ScoreController : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
