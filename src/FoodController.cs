@@ -103,7 +103,7 @@ public class FoodController : MonoBehaviour {
                 }
                 collider.GetComponent<Animator>().Play(collisionAnimation);
                 if (collisionAnimation.Equals("jump")) {
-                    GetComponentInParent<Animator>().SetInteger("kidState", 1);
+                    collider.GetComponentInParent<Animator>().SetInteger("kidState", 1);
                 }
 			}
 			drawThyself ();
