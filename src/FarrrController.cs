@@ -106,7 +106,7 @@ public class FarrrController : MonoBehaviour {
         creditsButton.SetActive(true);
         transform.gameObject.SetActive(false);
         setMessageText(message);
-        GetComponentInParent<Animator>().SetInteger("kidState", 0);
+        GetComponentInParent<Animator>(true).SetInteger("kidState", 0);
         GameObject scoreText = GameObject.FindGameObjectWithTag("scoreText");
         // Relies on scoreText holding a number written by Update with "F2"; rounding turns 12.57
         // into a stored score of 13.

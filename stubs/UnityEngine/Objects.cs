@@ -94,9 +94,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 
-        /// <summary>The object itself first, then its parents.</summary>
-        public T GetComponentInParent<T>() where T : class
+        /// <summary>The object itself first, then its parents; none from an inactive object unless asked.</summary>
+        public T GetComponentInParent<T>(bool includeInactive = false) where T : class
         {
+            if (!includeInactive && !gameObject.activeInHierarchy) return null;
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T found = t.gameObject.GetComponent<T>();
