@@ -34,29 +34,29 @@ public class FarrrController : MonoBehaviour {
         // These spawned pods and other props are not kept, so only the snacks added to foods below
         // count in the on-screen target check in Update.
         for (int i = 0; i < 25; i+=1) {
-            GameObject foodPod = Instantiate(food);
+            Instantiate(food);
         }
         for (int i = 0; i < 25; i += 1)
         {
             foods.Add(Instantiate(snack));
         }
         for (int i = 0; i < 15; i += 1) {
-            GameObject foodPod = Instantiate(poison);
+            Instantiate(poison);
         }
         for (int i = 0; i < 15; i += 1) {
-            GameObject cloud = Instantiate(smallCloud);
+            Instantiate(smallCloud);
         }
         for (int i = 0; i < 10; i += 1) {
-            GameObject cloud = Instantiate(longCloud);
+            Instantiate(longCloud);
         }
         for (int i = 0; i < 10; i += 1) {
-            GameObject cloud = Instantiate(largeCloud);
+            Instantiate(largeCloud);
         }
         for (int i = 0; i < 50; i += 1) {
-            GameObject cloud = Instantiate(star);
+            Instantiate(star);
         }
         for (int i = 0; i < 20; i += 1) {
-            GameObject cloud = Instantiate(asteroid);
+            Instantiate(asteroid);
         }
         // Every object tagged hiScoreText is updated, so several labels can show the stored score
         // at once.
