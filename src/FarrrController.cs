@@ -165,15 +165,15 @@ public class FarrrController : MonoBehaviour {
         }
         // The score only ever rises: each label keeps the larger of its parsed value and the
         // current height. Unparsable text counts as 0.
-        GameObject[] times = GameObject.FindGameObjectsWithTag("scoreText");
-        foreach(GameObject time in times) {
+        GameObject[] scoreTexts = GameObject.FindGameObjectsWithTag("scoreText");
+        foreach(GameObject scoreText in scoreTexts) {
             float currentScore = 0f;
             try {
-                currentScore = float.Parse(time.GetComponent<Text>().text);
+                currentScore = float.Parse(scoreText.GetComponent<Text>().text);
             } catch (System.Exception) {
-                Debug.Log("Could not parse " + time.GetComponent<Text>().text);
+                Debug.Log("Could not parse " + scoreText.GetComponent<Text>().text);
             }
-            time.GetComponent<Text>().text = Mathf.Max(currentScore, transform.position.y).ToString("F2");
+            scoreText.GetComponent<Text>().text = Mathf.Max(currentScore, transform.position.y).ToString("F2");
         }
         Vector2 velocity = GetComponentInParent<Rigidbody2D>().velocity;
         // Above 0.1 rising shows a flickering flame and looping sound; falling and near-still both
